@@ -1,0 +1,8 @@
+using EduUtils.Events;
+
+/// <summary>
+/// Mouse event that passes the clicked MemoryGameElement to its handlers.
+/// </summary>
+public class MemoryGameElementEvent : GenericMouseEvent<MemoryGameElement>
+{
+}
