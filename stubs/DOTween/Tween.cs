@@ -1,0 +1,282 @@
+// Replacement of DOTween (DG.Tweening): the tween itself, its callback, eases and loop types.
+using System;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    /// <summary>
+    /// Called when a tween completes.
+    /// </summary>
+    public delegate void TweenCallback();
+
+    /// <summary>
+    /// The easing curves the games use; OutQuad is the default.
+    /// </summary>
+    public enum Ease
+    {
+        Linear,
+        OutQuad,
+        InBack,
+        OutBack,
+        InOutBack,
+        OutBounce
+    }
+
+    /// <summary>
+    /// How a looping tween repeats.
+    /// </summary>
+    public enum LoopType
+    {
+        /// <summary>Forward, then backward, and so on.</summary>
+        Yoyo
+    }
+
+    /// <summary>
+    /// A running animation of one value, advanced by <see cref="DOTween"/> on each frame.
+    /// </summary>
+    public abstract class Tween
+    {
+        internal Ease ease = Ease.OutQuad;
+        internal float delay;
+        internal int loops = 1;
+        internal LoopType loopType;
+        internal object id;
+        internal TweenCallback onComplete;
+        internal bool playing = true;
+        internal bool killed;
+
+        private readonly UnityEngine.Object target;
+        private readonly bool hasTarget;
+        private readonly float duration;
+        private double elapsed;
+        private bool started;
+        private bool completed;
+
+        /// <summary>
+        /// Slack for the float sums of frame times, so that n frames of dt count as n * dt.
+        /// </summary>
+        private const double Slack = 1e-5;
+
+        /// <summary>
+        /// A tween of the given target (null for none) lasting duration seconds.
+        /// </summary>
+        protected Tween(UnityEngine.Object target, float duration)
+        {
+            this.target = target;
+            hasTarget = target is not null;
+            this.duration = duration;
+        }
+
+        /// <summary>
+        /// Records the start value.
+        /// </summary>
+        protected abstract void Begin();
+
+        /// <summary>
+        /// Applies the value at eased position t (0 is the start, 1 the end).
+        /// </summary>
+        protected abstract void Apply(float t);
+
+        /// <summary>
+        /// Applies the end value itself.
+        /// </summary>
+        protected abstract void ApplyEnd();
+
+        internal bool IsTargetGone => hasTarget && target == null;
+
+        internal bool IsTargetOf(UnityEngine.Object o) => hasTarget && ReferenceEquals(target, o);
+
+        /// <summary>
+        /// Stops the tween; with complete it first jumps to its end and calls OnComplete.
+        /// </summary>
+        public void Kill(bool complete = false)
+        {
+            if (killed)
+            {
+                return;
+            }
+            killed = true;
+            if (complete && !IsTargetGone)
+            {
+                Finish();
+            }
+        }
+
+        /// <summary>
+        /// The elapsed part of the tween, 0 to 1, delay excluded; of all loops or of the current one.
+        /// </summary>
+        public float ElapsedPercentage(bool includeLoops = true)
+        {
+            if (completed)
+            {
+                return 1f;
+            }
+            if (duration <= 0f)
+            {
+                return 0f;
+            }
+            float position = (float)Math.Max(0.0, elapsed - delay);
+            if (loops < 0 || (!includeLoops && loops > 1))
+            {
+                position %= duration;
+            }
+            float total = loops > 0 && includeLoops ? duration * loops : duration;
+            return Math.Clamp(position / total, 0f, 1f);
+        }
+
+        /// <summary>
+        /// Advances by dt seconds; a tween that is over is marked killed.
+        /// </summary>
+        internal void Step(float dt)
+        {
+            if (killed)
+            {
+                return;
+            }
+            if (IsTargetGone)
+            {
+                killed = true;
+                return;
+            }
+            if (!playing)
+            {
+                return;
+            }
+            elapsed += dt;
+            if (elapsed + Slack < delay)
+            {
+                return;
+            }
+            if (!started)
+            {
+                started = true;
+                Begin();
+            }
+            if (loops > 0 && elapsed + Slack >= delay + duration * loops)
+            {
+                killed = true;
+                Finish();
+                return;
+            }
+            if (duration > 0f)
+            {
+                float position = (float)Math.Max(0.0, elapsed - delay) / duration;
+                int cycle = (int)Math.Floor(position);
+                float t = position - cycle;
+                Apply(Evaluate(ease, loopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - t : t));
+            }
+        }
+
+        private void Finish()
+        {
+            if (!started)
+            {
+                started = true;
+                Begin();
+            }
+            completed = true;
+            if (loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0)
+            {
+                Apply(0f);
+            }
+            else
+            {
+                ApplyEnd();
+            }
+            try
+            {
+                onComplete?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        /// <summary>
+        /// The eased position of t (0 to 1) along the given curve.
+        /// </summary>
+        internal static float Evaluate(Ease ease, float t)
+        {
+            const float s = 1.70158f;
+            switch (ease)
+            {
+                case Ease.Linear:
+                    return t;
+                case Ease.InBack:
+                    return t * t * ((s + 1f) * t - s);
+                case Ease.OutBack:
+                    t -= 1f;
+                    return t * t * ((s + 1f) * t + s) + 1f;
+                case Ease.InOutBack:
+                    const float s2 = s * 1.525f;
+                    t *= 2f;
+                    if (t < 1f)
+                    {
+                        return 0.5f * (t * t * ((s2 + 1f) * t - s2));
+                    }
+                    t -= 2f;
+                    return 0.5f * (t * t * ((s2 + 1f) * t + s2) + 2f);
+                case Ease.OutBounce:
+                    if (t < 1f / 2.75f)
+                    {
+                        return 7.5625f * t * t;
+                    }
+                    if (t < 2f / 2.75f)
+                    {
+                        t -= 1.5f / 2.75f;
+                        return 7.5625f * t * t + 0.75f;
+                    }
+                    if (t < 2.5f / 2.75f)
+                    {
+                        t -= 2.25f / 2.75f;
+                        return 7.5625f * t * t + 0.9375f;
+                    }
+                    t -= 2.625f / 2.75f;
+                    return 7.5625f * t * t + 0.984375f;
+                default:
+                    return -t * (t - 2f);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A tween of one value, read and written through delegates.
+    /// </summary>
+    public sealed class Tweener : Tween
+    {
+        private readonly Action begin;
+        private readonly Action<float> apply;
+        private readonly Action applyEnd;
+
+        internal Tweener(UnityEngine.Object target, float duration, Action begin, Action<float> apply, Action applyEnd)
+            : base(target, duration)
+        {
+            this.begin = begin;
+            this.apply = apply;
+            this.applyEnd = applyEnd;
+        }
+
+        /// <inheritdoc/>
+        protected override void Begin() => begin();
+
+        /// <inheritdoc/>
+        protected override void Apply(float t) => apply(t);
+
+        /// <inheritdoc/>
+        protected override void ApplyEnd() => applyEnd();
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    /// <summary>
+    /// Reads the value a tween drives.
+    /// </summary>
+    public delegate T DOGetter<T>();
+
+    /// <summary>
+    /// Writes the value a tween drives.
+    /// </summary>
+    public delegate void DOSetter<T>(T value);
+}
