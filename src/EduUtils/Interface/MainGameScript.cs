@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace EduUtils.Interface
+{
+    /// <summary>
+    /// Base of every game: die ends the game once with its end state.
+    /// </summary>
+    public class MainGameScript : MonoBehaviour
+    {
+        public const int END_STATE_BAD = 0, END_STATE_GOOD = 1;
+
+        /// <summary>
+        /// True once die has been called.
+        /// </summary>
+        protected bool gameIsDead { get; private set; }
+
+        /// <summary>
+        /// Ends the game and logs "die(endState)"; later calls do nothing.
+        /// </summary>
+        public void die(int endState)
+        {
+            if (gameIsDead)
+            {
+                return;
+            }
+            gameIsDead = true;
+            Debug.Log("die(" + endState + ")");
+        }
+    }
+}
