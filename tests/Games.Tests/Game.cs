@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using EduUtils.Visual;
+using Play;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// The tests share one engine scene, so they run one at a time.
+    /// </summary>
+    [CollectionDefinition("engine")]
+    public class EngineCollection
+    {
+    }
+
+    /// <summary>
+    /// Plays a game through play's own commands, as a user would, and reads what list shows.
+    /// </summary>
+    public static class Game
+    {
+        public static void Load(string game) => Program.Load(game);
+        public static void Click(string name) => Commands.Click(name);
+        public static void Down(string target) => Commands.Down(target);
+        public static void Move(string target) => Commands.Move(target);
+        public static void Up() => Commands.Up();
+        public static void Wait(float seconds) => Commands.Wait(seconds);
+
+        /// <summary>
+        /// The names list shows for the clickable objects, in its order.
+        /// </summary>
+        public static List<string> Clickable() =>
+            Commands.List().Where(l => l.EndsWith(")") && !l.Contains(" = ")).Select(l => l.Substring(0, l.LastIndexOf(" ("))).ToList();
+
+        /// <summary>
+        /// The name of the child a sequence shows, as list shows it.
+        /// </summary>
+        public static string Shown(string sequence) => Commands.Find(sequence).GetComponent<ObjectSequence>().CurrentChild.name;
+
+        public static GameObject Find(string name) => Commands.Find(name);
+
+        public static Vector3 Position(string name) => Commands.Find(name).transform.position;
+
+        public static bool Ended(int state) => Host.Log.Contains("die(" + state + ")");
+
+        public static int Count(string line) => Host.Log.Count(l => l == line);
+    }
+}
