@@ -49,7 +49,7 @@ namespace Play
 
         /// <summary>
         /// Each active object with an enabled collider and its position, and each sequence with the
-        /// name of its current child, under the shortest name that finds it.
+        /// name of its current child (and its angle, when turned), under the shortest name that finds it.
         /// </summary>
         public static List<string> List()
         {
@@ -65,7 +65,9 @@ namespace Play
                 }
                 if (sequence is object && sequence.CurrentChild is object)
                 {
-                    lines.Add(ShortName(go) + " = " + sequence.CurrentChild.name);
+                    float turned = go.transform.eulerAngles.z;
+                    lines.Add(ShortName(go) + " = " + sequence.CurrentChild.name
+                        + (turned == 0 ? "" : string.Format(CultureInfo.InvariantCulture, ", turned {0:0.#}", turned)));
                 }
             }
             return lines;
