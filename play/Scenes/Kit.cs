@@ -38,6 +38,16 @@ namespace Play.Scenes
         }
 
         /// <summary>
+        /// A sprite with a circle collider of the given radius, so that it can be clicked.
+        /// </summary>
+        public static GameObject RoundButton(string name, Transform parent = null, float x = 0, float y = 0, float radius = 0.5f)
+        {
+            GameObject go = Sprite(name, parent, x, y);
+            go.AddComponent<CircleCollider2D>().radius = radius;
+            return go;
+        }
+
+        /// <summary>
         /// A sequence whose children are sprites with the given names, the first one shown.
         /// </summary>
         public static ObjectSequence Sequence(string name, Transform parent, float x, float y, params string[] children)
@@ -85,6 +95,23 @@ namespace Play.Scenes
             for (int i = 0; i < count; i++)
             {
                 clips[i] = Clip(names[i], length);
+            }
+            return clips;
+        }
+
+        /// <summary>
+        /// A group of clips per word: the word, then word_ending for each ending.
+        /// </summary>
+        public static AudioClip[] WordClips(string[] words, params string[] endings)
+        {
+            var clips = new AudioClip[words.Length * (endings.Length + 1)];
+            for (int i = 0, k = 0; i < words.Length; i++)
+            {
+                clips[k++] = Clip(words[i], 1);
+                foreach (string ending in endings)
+                {
+                    clips[k++] = Clip(words[i] + "_" + ending, 1);
+                }
             }
             return clips;
         }
