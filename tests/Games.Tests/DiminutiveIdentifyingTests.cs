@@ -43,19 +43,6 @@ namespace Games.Tests
         /// <summary>
         /// Opens the drawers in turn, each saying its variant, until one says the little word.
         /// </summary>
-        private static int Good()
-        {
-            string little = "sound: " + Game.Shown("picture") + "_little";
-            for (int i = 0; i < 3; i++)
-            {
-                Game.Click("drawer_" + i);
-                Game.Wait(0.6f);
-                if (Game.Count(little) > 0)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
+        private static int Good() => Game.Listen("drawer", 3, "sound: " + Game.Shown("picture") + "_little", 0.6f);
     }
 }

@@ -47,5 +47,24 @@ namespace Games.Tests
         public static bool Ended(int state) => Host.Log.Contains("die(" + state + ")");
 
         public static int Count(string line) => Host.Log.Count(l => l == line);
+
+        /// <summary>
+        /// Clicks prefix_0, prefix_1, ... in turn, each followed by a wait of seconds, until line is
+        /// logged once more; returns that index, or -1.
+        /// </summary>
+        public static int Listen(string prefix, int count, string line, float seconds)
+        {
+            int heard = Count(line);
+            for (int i = 0; i < count; i++)
+            {
+                Click(prefix + "_" + i);
+                Wait(seconds);
+                if (Count(line) > heard)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
     }
 }

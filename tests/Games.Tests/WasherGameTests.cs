@@ -42,19 +42,6 @@ namespace Games.Tests
         /// <summary>
         /// Clicks the baskets in turn, each playing its clip, until one says the item's yes.
         /// </summary>
-        private static int Good()
-        {
-            string yes = "sound: " + Game.Shown("item") + "_yes";
-            for (int i = 0; i < 3; i++)
-            {
-                Game.Click("basket_" + i);
-                Game.Wait(1);
-                if (Game.Count(yes) > 0)
-                {
-                    return i;
-                }
-            }
-            return -1;
-        }
+        private static int Good() => Game.Listen("basket", 3, "sound: " + Game.Shown("item") + "_yes", 1);
     }
 }
