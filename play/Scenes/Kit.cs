@@ -61,6 +61,20 @@ namespace Play.Scenes
         }
 
         /// <summary>
+        /// A sequence whose children are sprites with polygon colliders, so that the shown one can be
+        /// clicked.
+        /// </summary>
+        public static ObjectSequence ClickableSequence(string name, Transform parent, float x, float y, params string[] children)
+        {
+            ObjectSequence sequence = Sequence(name, parent, x, y, children);
+            foreach (GameObject child in sequence.children)
+            {
+                child.AddComponent<PolygonCollider2D>();
+            }
+            return sequence;
+        }
+
+        /// <summary>
         /// prefix_0 .. prefix_(count-1).
         /// </summary>
         public static string[] Names(string prefix, int count)

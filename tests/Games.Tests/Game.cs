@@ -44,6 +44,22 @@ namespace Games.Tests
 
         public static Vector3 Position(string name) => Commands.Find(name).transform.position;
 
+        /// <summary>
+        /// Clicks each wrong thing in turn, one for each life: each costs a life with the bad sound
+        /// and leaves the clickable names, and the last one is the loss.
+        /// </summary>
+        public static void ClickToLoss(List<string> wrong)
+        {
+            for (int i = 0; i < wrong.Count; i++)
+            {
+                Assert.False(Ended(0));
+                Click(wrong[i]);
+                Assert.Equal(i + 1, Count("sound: bad"));
+                Assert.DoesNotContain(wrong[i], Clickable());
+            }
+            Assert.True(Ended(0));
+        }
+
         public static bool Ended(int state) => Host.Log.Contains("die(" + state + ")");
 
         public static int Count(string line) => Host.Log.Count(l => l == line);
