@@ -48,8 +48,9 @@ namespace Play
         }
 
         /// <summary>
-        /// Each active object with an enabled collider and its position, and each sequence with the
-        /// name of its current child (and its angle, when turned), under the shortest name that finds it.
+        /// Each active object with an enabled collider and its position, each animation that plays, and
+        /// each sequence with the name of its current child (and its angle, when turned), under the
+        /// shortest name that finds it.
         /// </summary>
         public static List<string> List()
         {
@@ -62,6 +63,10 @@ namespace Play
                 {
                     Vector3 p = go.transform.position;
                     lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##})", ShortName(go), p.x, p.y));
+                }
+                if (go.GetComponent<Animator>() is Animator animator && animator.isPlaying)
+                {
+                    lines.Add(ShortName(go) + " plays " + animator.state);
                 }
                 if (sequence is object && sequence.CurrentChild is object)
                 {

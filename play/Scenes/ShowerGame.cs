@@ -34,10 +34,9 @@ namespace Play.Scenes
                 var character = kid.AddComponent<ShowerCharacter>();
                 character.character = Sequence("look", kid.transform, 0, 0, "boy", "girl");
                 character.character.currentChildIndex = (ushort)i;
-                foreach (GameObject look in character.character.children)
-                {
-                    look.AddComponent<Animator>();
-                }
+                // The scratch clips last as long as the script waits: 2 s, and 3.05 s for the girl.
+                character.character.children[0].AddComponent<Animator>().length = 2;
+                character.character.children[1].AddComponent<Animator>().length = 3.05f;
                 character.shampooPrefab = shampoo;
                 character.showerHeadPrefab = head;
                 character.effectPrefab = foam;

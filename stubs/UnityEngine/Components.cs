@@ -43,15 +43,20 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps the state it was last told to play.
+    /// Keeps the state it was last told to play; a state plays for length seconds (its clip's length).
     /// </summary>
     public class Animator : Behaviour
     {
         public string state;
+        public float length = 1;
+        [NonSerialized] private double endsAt = -1;
+
+        public bool isPlaying => Host.now < endsAt;
 
         public void Play(string stateName, int layer)
         {
             state = stateName;
+            endsAt = Host.now + length;
         }
     }
 

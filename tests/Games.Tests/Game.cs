@@ -35,6 +35,8 @@ namespace Games.Tests
         public static List<string> Clickable() =>
             Commands.List().Where(l => l.EndsWith(")") && !l.Contains(" = ")).Select(l => l.Substring(0, l.LastIndexOf(" ("))).ToList();
 
+        public static List<string> List() => Commands.List();
+
         /// <summary>
         /// The name of the child a sequence shows, as list shows it.
         /// </summary>

@@ -15,16 +15,17 @@ namespace Games.Tests
             for (float t = 0; !Game.Ended(1); t += 1 / 60f)
             {
                 Assert.True(t < 30, "no win after 30 s");
-                string scratching = Kids.FirstOrDefault(k => !Kid(k).canScratch && !Kid(k).isShowering);
+                string scratching = Scratching().FirstOrDefault();
                 if (scratching is null)
                 {
                     Game.Wait(1 / 60f);
                     continue;
                 }
                 Game.Click(scratching);
-                Assert.True(Kid(scratching).isShowering);
+                Game.Wait(2);
             }
             Assert.True(Game.Count("good click!") >= 3);
+            Assert.True(Game.Count("sound: good") >= 3);
             Assert.Equal(0, Game.Count("sound: bad"));
 
             // Halfway between scratches (every 3 s) one kid scratches, and a click on the idle one costs a
@@ -33,7 +34,7 @@ namespace Games.Tests
             Game.Wait(1.5f);
             for (int lives = 2; lives >= 0; lives--)
             {
-                string idle = Kids.Single(k => Kid(k).canScratch);
+                string idle = Kids.Except(Scratching()).Single();
                 Game.Click(idle);
                 Game.Click(idle);
                 Assert.Equal(3 - lives, Game.Count("sound: bad"));
@@ -45,8 +46,9 @@ namespace Games.Tests
         }
 
         /// <summary>
-        /// Whether the kid scratches or showers: list can't show it, so it is read from the kid.
+        /// The kids list shows scratching: their picture plays "scrach".
         /// </summary>
-        private static ShowerCharacter Kid(string name) => Game.Find(name).GetComponent<ShowerCharacter>();
+        private static string[] Scratching() => Game.List().Where(l => l.EndsWith(" plays scrach"))
+            .Select(l => Game.Find(l.Substring(0, l.IndexOf(" plays"))).transform.parent.parent.name).ToArray();
     }
 }
