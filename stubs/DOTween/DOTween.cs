@@ -25,11 +25,7 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            float start = 0f;
-            return Add(new Tweener(null, duration,
-                () => start = getter(),
-                t => setter(start + (endValue - start) * t),
-                () => setter(endValue)));
+            return ShortcutExtensions.Make(null, duration, () => getter(), v => setter(v), endValue, ShortcutExtensions.Lerp);
         }
 
         /// <summary>

@@ -126,13 +126,16 @@ namespace DG.Tweening
             }, endValue, Lerp);
         }
 
-        private static Tweener Make<T>(UnityEngine.Object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
+        /// <summary>
+        /// A tween of target's value from get() at its start to endValue, through lerp and set.
+        /// </summary>
+        internal static Tweener Make<T>(UnityEngine.Object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
         {
             T start = default;
             return DOTween.Add(new Tweener(target, duration, () => start = get(), t => set(lerp(start, endValue, t)), () => set(endValue)));
         }
 
-        private static float Lerp(float a, float b, float t) => a + (b - a) * t;
+        internal static float Lerp(float a, float b, float t) => a + (b - a) * t;
 
         private static Vector3 WithX(Vector3 v, float x) => new Vector3(x, v.y, v.z);
 

@@ -34,7 +34,7 @@ namespace DG.Tweening
     /// <summary>
     /// A running animation of one value, advanced by <see cref="DOTween"/> on each frame.
     /// </summary>
-    public abstract class Tween
+    public class Tween
     {
         internal Ease ease = Ease.OutQuad;
         internal float delay;
@@ -48,6 +48,9 @@ namespace DG.Tweening
         private readonly UnityEngine.Object target;
         private readonly bool hasTarget;
         private readonly float duration;
+        private readonly Action begin;
+        private readonly Action<float> apply;
+        private readonly Action applyEnd;
         private double elapsed;
         private bool started;
         private bool completed;
@@ -58,29 +61,19 @@ namespace DG.Tweening
         private const double Slack = 1e-5;
 
         /// <summary>
-        /// A tween of the given target (null for none) lasting duration seconds.
+        /// A tween of the given target (null for none) lasting duration seconds: begin records the
+        /// start value, apply sets the value at an eased position (0 the start, 1 the end), applyEnd
+        /// sets the end value itself.
         /// </summary>
-        protected Tween(UnityEngine.Object target, float duration)
+        internal Tween(UnityEngine.Object target, float duration, Action begin, Action<float> apply, Action applyEnd)
         {
             this.target = target;
             hasTarget = target is not null;
             this.duration = duration;
+            this.begin = begin;
+            this.apply = apply;
+            this.applyEnd = applyEnd;
         }
-
-        /// <summary>
-        /// Records the start value.
-        /// </summary>
-        protected abstract void Begin();
-
-        /// <summary>
-        /// Applies the value at eased position t (0 is the start, 1 the end).
-        /// </summary>
-        protected abstract void Apply(float t);
-
-        /// <summary>
-        /// Applies the end value itself.
-        /// </summary>
-        protected abstract void ApplyEnd();
 
         internal bool IsTargetGone => hasTarget && target == null;
 
@@ -150,7 +143,7 @@ namespace DG.Tweening
             if (!started)
             {
                 started = true;
-                Begin();
+                begin();
             }
             if (loops > 0 && elapsed + Slack >= delay + duration * loops)
             {
@@ -163,7 +156,7 @@ namespace DG.Tweening
                 float position = (float)Math.Max(0.0, elapsed - delay) / duration;
                 int cycle = (int)Math.Floor(position);
                 float t = position - cycle;
-                Apply(Evaluate(ease, loopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - t : t));
+                apply(Evaluate(ease, loopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - t : t));
             }
         }
 
@@ -172,16 +165,16 @@ namespace DG.Tweening
             if (!started)
             {
                 started = true;
-                Begin();
+                begin();
             }
             completed = true;
             if (loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0)
             {
-                Apply(0f);
+                apply(0f);
             }
             else
             {
-                ApplyEnd();
+                applyEnd();
             }
             try
             {
@@ -241,30 +234,14 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// A tween of one value, read and written through delegates.
+    /// The tween of one value that every shortcut makes.
     /// </summary>
     public sealed class Tweener : Tween
     {
-        private readonly Action begin;
-        private readonly Action<float> apply;
-        private readonly Action applyEnd;
-
         internal Tweener(UnityEngine.Object target, float duration, Action begin, Action<float> apply, Action applyEnd)
-            : base(target, duration)
+            : base(target, duration, begin, apply, applyEnd)
         {
-            this.begin = begin;
-            this.apply = apply;
-            this.applyEnd = applyEnd;
         }
-
-        /// <inheritdoc/>
-        protected override void Begin() => begin();
-
-        /// <inheritdoc/>
-        protected override void Apply(float t) => apply(t);
-
-        /// <inheritdoc/>
-        protected override void ApplyEnd() => applyEnd();
     }
 }
 
