@@ -7,7 +7,7 @@ namespace Play
 {
     /// <summary>
     /// The host's part of the engine: loads the scene of GAME, then runs play's commands from standard
-    /// input, printing each Debug.Log line and each sound that starts.
+    /// input, printing each Debug.Log line and each sound that starts, until the game quits.
     /// </summary>
     public static class Program
     {
@@ -20,7 +20,7 @@ namespace Play
             }
             Host.Output += Console.WriteLine;
             Load(args[0]);
-            for (string line; (line = Console.ReadLine()) != null;)
+            for (string line; !Host.HasQuit && (line = Console.ReadLine()) != null;)
             {
                 try
                 {

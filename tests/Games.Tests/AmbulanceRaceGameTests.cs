@@ -30,7 +30,11 @@ namespace Games.Tests
             Drive(obstacles, true, 2, 3);
             WaitFor(0);
             Assert.Equal(3, Game.Count("sound: bad"));
-            Assert.False(Game.Ended(1));
+
+            // die ends the game: the trace does not run on to a win.
+            Game.Wait(4);
+            Assert.DoesNotContain("sound: good", Host.Log);
+            Assert.DoesNotContain("END GAME GOOD!", Host.Log);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace EduUtils.Interface
 {
     /// <summary>
-    /// Base of every game: die ends the game once with its end state.
+    /// Base of every game: die ends the game once with its end state and closes it.
     /// </summary>
     public class MainGameScript : MonoBehaviour
     {
@@ -15,7 +15,8 @@ namespace EduUtils.Interface
         protected bool gameIsDead { get; private set; }
 
         /// <summary>
-        /// Ends the game and logs "die(endState)"; later calls do nothing.
+        /// Ends the game: logs "die(endState)" and quits, as the program around a game closes it when
+        /// it dies; later calls do nothing.
         /// </summary>
         public void die(int endState)
         {
@@ -25,6 +26,7 @@ namespace EduUtils.Interface
             }
             gameIsDead = true;
             Debug.Log("die(" + endState + ")");
+            Application.Quit();
         }
     }
 }
