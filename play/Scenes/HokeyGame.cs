@@ -6,7 +6,7 @@ using static Play.Scenes.Kit;
 namespace Play.Scenes
 {
     /// <summary>
-    /// A rink: the puck on the left with its aim arrow and power bar, the player's gate behind it, the
+    /// A rink: the puck on the left with its aim arrow (a picture sequence) and power bar, the player's gate behind it, the
     /// enemy gate ahead (each with a "net" trigger), score boards, three lives, and two level prefabs
     /// of one and two enemy players.
     /// </summary>
@@ -38,9 +38,10 @@ namespace Play.Scenes
             puck.body.gravityScale = 0;
             puck.body.drag = 1;
             puck.enemyPosition = Obj("enemy_spot", go.transform, 0.8f, 0).transform;
-            puck.arrow = Sprite("arrow", go.transform);
-            // The aim point has a small collider, so that list shows where the arrow points.
-            puck.direction = Button("direction", puck.arrow.transform, 1.5f, 0, 0.2f, 0.2f);
+            // A sequence of one picture, so that list shows the arrow's angle; the aim point is a plain
+            // sprite on that picture, since a collider there would be part of the puck's body.
+            puck.arrow = Sequence("arrow", go.transform, 0, 0, "aim").gameObject;
+            puck.direction = Sprite("direction", puck.arrow.transform.GetChild(0), 1.5f, 0);
             puck.bar = Sprite("bar", Obj("power", go.transform, 0, -1).transform).AddComponent<ScalingBar>();
 
             // Editor wiring: the arrow swings from -45 to 45 degrees and back, tween "arrow_tween".
