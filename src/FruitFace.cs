@@ -133,6 +133,7 @@ public class FruitFace : MainGameScript
     private void ReloadButtonClicked(GameObject target, MouseEventType type)
     {
         if (type != MouseEventType.MOUSE_CLICK || !canClick) return;
+        MoveBackItem();
         // Assumes items 0 to 7 are the whole fruits and every later item is a cut half; this
         // restores the uncut state, so items must have more than 8 entries.
         for (var i = 0; i <= 7; i++)

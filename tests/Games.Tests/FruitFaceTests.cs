@@ -40,6 +40,16 @@ namespace Games.Tests
             Game.Load("FruitFace");
             Game.Wait(0.2f);
             Vector3 home = Game.Position("fruits/apple");
+
+            // Reload sends a held half back first, so a face part clicked then costs nothing.
+            Game.Click("knife");
+            Game.Click("fruits/apple");
+            Game.Wait(0.4f);
+            Game.Click("fruits/apple_top");
+            Game.Click("reload");
+            Game.Wait(0.3f);
+            Game.Click("eye_l/" + Game.Shown("eye_l"));
+            Assert.Equal(0, Game.Count("sound: bad"));
             for (int life = 1; life <= 3; life++)
             {
                 Assert.False(Game.Ended(0));
