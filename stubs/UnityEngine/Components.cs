@@ -30,14 +30,10 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
-    public class Renderer : Component
+    public sealed class SpriteRenderer : Component
     {
         public string sortingLayerName = "Default";
         public int sortingOrder;
-    }
-
-    public sealed class SpriteRenderer : Renderer
-    {
         public Color color = Color.white;
         public bool flipY;
     }
@@ -116,11 +112,6 @@ namespace UnityEngine
         public void Play()
         {
             stopsAt = Host.now + duration;
-        }
-
-        public void Stop()
-        {
-            stopsAt = -1;
         }
 
         internal override void Awaken()

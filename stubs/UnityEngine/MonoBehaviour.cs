@@ -5,7 +5,7 @@ using System.Collections;
 namespace UnityEngine
 {
     /// <summary>
-    /// Base of the scripts: the engine sends them messages by name (Awake, OnEnable, Start, Update,
+    /// Base of the scripts: the engine sends them messages by name (Awake, Start, Update,
     /// FixedUpdate, mouse and contact messages), private ones included.
     /// </summary>
     public class MonoBehaviour : Behaviour
@@ -15,10 +15,6 @@ namespace UnityEngine
         internal override void Awaken()
         {
             Host.Send(this, "Awake");
-            if (enabled)
-            {
-                Host.Send(this, "OnEnable");
-            }
         }
 
         /// <summary>
@@ -50,11 +46,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -64,14 +56,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
     /// <summary>
     /// A running routine of a MonoBehaviour.
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;

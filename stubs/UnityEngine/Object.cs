@@ -1,6 +1,5 @@
 // Stand-in of the Unity engine: objects, game objects and components, with Instantiate and Destroy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -44,7 +43,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             GameObject copy = CopyTree(source, null, map);
-            copy.name = source.name + " (Clone)";
+            copy.name = source.name + "(Clone)";
             copy.transform.localPosition = source.transform.position;
             copy.transform.localEulerAngles = source.transform.eulerAngles;
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -119,7 +118,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A reference into the copied hierarchy points at its copy; arrays and lists are copied too.
+        /// A reference into the copied hierarchy points at its copy; arrays are copied too.
         /// </summary>
         private static object Remap(object value, Dictionary<Object, Object> map)
         {
@@ -133,15 +132,6 @@ namespace UnityEngine
                 for (int i = 0; i < result.Length; i++)
                 {
                     result.SetValue(Remap(array.GetValue(i), map), i);
-                }
-                return result;
-            }
-            if (value is IList list && value.GetType().IsGenericType)
-            {
-                var result = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list)
-                {
-                    result.Add(Remap(item, map));
                 }
                 return result;
             }
@@ -196,10 +186,6 @@ namespace UnityEngine
         internal bool prefab;
 
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {

@@ -21,11 +21,10 @@ namespace UnityEngine
         public bool simulated = true;
         public float gravityScale = 1;
         public float drag;
-        public float mass = 1;
 
         public void AddForce(Vector2 force)
         {
-            velocity += force / mass * Time.fixedDeltaTime;
+            velocity += force * Time.fixedDeltaTime;
         }
 
         internal void Move()
@@ -49,7 +48,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         /// <summary>
         /// The body on this object or the nearest parent.
@@ -77,7 +75,7 @@ namespace UnityEngine
 
         internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
 
-        internal Vector2 Center => transform.TransformPoint(offset);
+        internal Vector2 Center => transform.position;
 
         internal virtual float Radius => 0;
 
@@ -142,7 +140,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics2D

@@ -48,7 +48,7 @@ namespace Games.Tests
         /// </summary>
         private static string Swatch(string garment, bool match)
         {
-            string letter = Game.Shown(garment + "/plain/letter (Clone)");
+            string letter = Game.Shown(garment + "/plain/letter(Clone)");
             return Game.Clickable().First(n => Game.Shown(n) != "plain" && (Game.Shown(n) == letter) == match);
         }
     }
