@@ -1,5 +1,4 @@
 // Replacement of DOTween (DG.Tweening): the list of live tweens, ticked by a hidden object's Update.
-using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -13,7 +12,6 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> tweens = new List<Tween>();
         private static DOTweenRunner runner;
-        private static int generation;
 
         static DOTween()
         {
@@ -23,7 +21,7 @@ namespace DG.Tweening
         /// <summary>
         /// Tweens a float from the getter's value at start to endValue through the setter.
         /// </summary>
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
+        public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return ShortcutExtensions.Make(null, duration, () => getter(), v => setter(v), endValue, ShortcutExtensions.Lerp);
         }
@@ -72,12 +70,12 @@ namespace DG.Tweening
         /// <summary>
         /// Kills the live tweens of a target; returns how many.
         /// </summary>
-        internal static int KillTarget(UnityEngine.Object target, bool complete)
+        internal static int KillTarget(UnityEngine.Object target)
         {
             List<Tween> found = tweens.FindAll(t => !t.killed && t.IsTargetOf(target));
             foreach (Tween t in found)
             {
-                t.Kill(complete);
+                t.Kill();
             }
             return found.Count;
         }
@@ -100,29 +98,15 @@ namespace DG.Tweening
         /// </summary>
         internal static void Tick(float dt)
         {
-            int current = generation;
             foreach (Tween t in tweens.ToArray())
             {
-                if (generation != current)
-                {
-                    return;
-                }
-                try
-                {
-                    t.Step(dt);
-                }
-                catch (Exception e)
-                {
-                    t.killed = true;
-                    Debug.LogException(e);
-                }
+                t.Step(dt);
             }
             tweens.RemoveAll(t => t.killed);
         }
 
         private static void Clear()
         {
-            generation++;
             foreach (Tween t in tweens)
             {
                 t.killed = true;

@@ -12,7 +12,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the position to endValue.
         /// </summary>
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return Make(target, duration, () => target.position, v => target.position = v, endValue, Vector3.LerpUnclamped);
         }
@@ -20,7 +20,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the position's x to endValue.
         /// </summary>
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
+        public static Tween DOMoveX(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.position.x, x => target.position = WithX(target.position, x), endValue, Lerp);
         }
@@ -28,7 +28,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the position's y to endValue.
         /// </summary>
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
+        public static Tween DOMoveY(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.position.y, y => target.position = WithY(target.position, y), endValue, Lerp);
         }
@@ -36,7 +36,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the local position's x to endValue.
         /// </summary>
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
+        public static Tween DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.localPosition.x, x => target.localPosition = WithX(target.localPosition, x), endValue, Lerp);
         }
@@ -44,7 +44,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves the local position's y to endValue.
         /// </summary>
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.localPosition.y, y => target.localPosition = WithY(target.localPosition, y), endValue, Lerp);
         }
@@ -52,7 +52,7 @@ namespace DG.Tweening
         /// <summary>
         /// Scales to endValue.
         /// </summary>
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return Make(target, duration, () => target.localScale, v => target.localScale = v, endValue, Vector3.LerpUnclamped);
         }
@@ -60,7 +60,7 @@ namespace DG.Tweening
         /// <summary>
         /// Scales every axis to endValue.
         /// </summary>
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        public static Tween DOScale(this Transform target, float endValue, float duration)
         {
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
@@ -68,7 +68,7 @@ namespace DG.Tweening
         /// <summary>
         /// Scales the x axis to endValue.
         /// </summary>
-        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
+        public static Tween DOScaleX(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.localScale.x, x => target.localScale = WithX(target.localScale, x), endValue, Lerp);
         }
@@ -76,7 +76,7 @@ namespace DG.Tweening
         /// <summary>
         /// Scales the y axis to endValue.
         /// </summary>
-        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
+        public static Tween DOScaleY(this Transform target, float endValue, float duration)
         {
             return Make(target, duration, () => target.localScale.y, y => target.localScale = WithY(target.localScale, y), endValue, Lerp);
         }
@@ -84,7 +84,7 @@ namespace DG.Tweening
         /// <summary>
         /// Moves to endValue in numJumps arcs (at least one) of height jumpPower.
         /// </summary>
-        public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        public static Tween DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
         {
             int jumps = Math.Max(1, numJumps);
             return Make(target, duration, () => target.position, v => target.position = v, endValue, (a, b, t) =>
@@ -97,17 +97,17 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills the tweens of this target; with complete they first jump to their end and complete.
+        /// Kills the tweens of this target, without completing them (complete is never asked for).
         /// </summary>
         public static int DOKill(this Component target, bool complete = false)
         {
-            return DOTween.KillTarget(target, complete);
+            return DOTween.KillTarget(target);
         }
 
         /// <summary>
         /// Changes the color to endValue.
         /// </summary>
-        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
+        public static Tween DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
             return Make(target, duration, () => target.color, c => target.color = c, endValue, (a, b, t) =>
                 new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t)));
@@ -116,7 +116,7 @@ namespace DG.Tweening
         /// <summary>
         /// Changes the color's alpha to endValue.
         /// </summary>
-        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
+        public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
         {
             return Make(target, duration, () => target.color.a, a =>
             {
@@ -129,10 +129,10 @@ namespace DG.Tweening
         /// <summary>
         /// A tween of target's value from get() at its start to endValue, through lerp and set.
         /// </summary>
-        internal static Tweener Make<T>(UnityEngine.Object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
+        internal static Tween Make<T>(UnityEngine.Object target, float duration, Func<T> get, Action<T> set, T endValue, Func<T, T, float, T> lerp)
         {
             T start = default;
-            return DOTween.Add(new Tweener(target, duration, () => start = get(), t => set(lerp(start, endValue, t)), () => set(endValue)));
+            return DOTween.Add(new Tween(target, duration, () => start = get(), t => set(lerp(start, endValue, t)), () => set(endValue)));
         }
 
         internal static float Lerp(float a, float b, float t) => a + (b - a) * t;

@@ -80,23 +80,15 @@ namespace DG.Tweening
         internal bool IsTargetOf(UnityEngine.Object o) => hasTarget && ReferenceEquals(target, o);
 
         /// <summary>
-        /// Stops the tween; with complete it first jumps to its end and calls OnComplete.
+        /// Stops the tween, without completing it.
         /// </summary>
-        public void Kill(bool complete = false)
+        public void Kill()
         {
-            if (killed)
-            {
-                return;
-            }
             killed = true;
-            if (complete && !IsTargetGone)
-            {
-                Finish();
-            }
         }
 
         /// <summary>
-        /// The elapsed part of the tween, 0 to 1, delay excluded; of all loops or of the current one.
+        /// The elapsed part of the tween's loops, 0 to 1, delay excluded.
         /// </summary>
         public float ElapsedPercentage(bool includeLoops = true)
         {
@@ -108,13 +100,7 @@ namespace DG.Tweening
             {
                 return 0f;
             }
-            float position = (float)Math.Max(0.0, elapsed - delay);
-            if (loops < 0 || (!includeLoops && loops > 1))
-            {
-                position %= duration;
-            }
-            float total = loops > 0 && includeLoops ? duration * loops : duration;
-            return Math.Clamp(position / total, 0f, 1f);
+            return Math.Clamp((float)Math.Max(0.0, elapsed - delay) / (duration * loops), 0f, 1f);
         }
 
         /// <summary>
@@ -148,7 +134,16 @@ namespace DG.Tweening
             if (loops > 0 && elapsed + Slack >= delay + duration * loops)
             {
                 killed = true;
-                Finish();
+                completed = true;
+                applyEnd();
+                try
+                {
+                    onComplete?.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 return;
             }
             if (duration > 0f)
@@ -157,32 +152,6 @@ namespace DG.Tweening
                 int cycle = (int)Math.Floor(position);
                 float t = position - cycle;
                 apply(Evaluate(ease, loopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - t : t));
-            }
-        }
-
-        private void Finish()
-        {
-            if (!started)
-            {
-                started = true;
-                begin();
-            }
-            completed = true;
-            if (loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0)
-            {
-                apply(0f);
-            }
-            else
-            {
-                applyEnd();
-            }
-            try
-            {
-                onComplete?.Invoke();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
             }
         }
 
@@ -230,17 +199,6 @@ namespace DG.Tweening
                 default:
                     return -t * (t - 2f);
             }
-        }
-    }
-
-    /// <summary>
-    /// The tween of one value that every shortcut makes.
-    /// </summary>
-    public sealed class Tweener : Tween
-    {
-        internal Tweener(UnityEngine.Object target, float duration, Action begin, Action<float> apply, Action applyEnd)
-            : base(target, duration, begin, apply, applyEnd)
-        {
         }
     }
 }

@@ -29,7 +29,7 @@ namespace DG.Tweening
         /// </summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             t.loopType = loopType;
             return t;
         }
