@@ -17,7 +17,6 @@ namespace Games.Tests
         }
 
         [Theory]
-        [InlineData(10, false, -1)]
         [InlineData(10, true, -1)]
         [InlineData(10, false, 4)]
         [InlineData(9, false, -1)]

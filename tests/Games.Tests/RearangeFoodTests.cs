@@ -21,7 +21,7 @@ namespace Games.Tests
                 string picture = Picture(food);
                 Game.Click(food);
                 Assert.Equal(1, Game.Count("sound: " + picture.Split('_')[0]));
-                Assert.NotNull(Game.Find(picture + "/highlight"));
+                Game.Find(picture + "/highlight");
                 string shelf = shelves.Single(picture.Contains);
                 Assert.False(Game.Ended(1));
                 Game.Click(shelf);
