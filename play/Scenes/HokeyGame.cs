@@ -6,9 +6,9 @@ using static Play.Scenes.Kit;
 namespace Play.Scenes
 {
     /// <summary>
-    /// A rink: the puck on the left with its aim arrow (a picture sequence) and power bar, the player's gate behind it, the
-    /// enemy gate ahead (each with a "net" trigger), score boards, three lives, and two level prefabs
-    /// of one and two enemy players.
+    /// A rink: the puck on the left with its aim arrow (a picture sequence) and power bar, the player's
+    /// gate behind it, the enemy gate ahead (each with a "net" trigger), score boards, three lives, and
+    /// two level prefabs of one and two enemy players.
     /// </summary>
     public static class HokeyGameScene
     {
