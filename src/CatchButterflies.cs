@@ -175,8 +175,9 @@ public class CatchButterflies : MainGameScript
 
                 float newScaleX = progressBar.localScale.x + (progressBarIncreaseAmount * size);
                 // Clamped to 1 so a big final catch can't overfill the bar, and so the exact
-                // comparison with 1 below is able to end the game.
-                if(newScaleX > 1)
+                // comparison with 1 below is able to end the game; a sum of float fractions may fall
+                // just short of 1, so anything within half a fly of it counts as full.
+                if(newScaleX > 1 - progressBarIncreaseAmount / 2)
                 {
                     newScaleX = 1;
                 }

@@ -14,7 +14,12 @@ namespace Games.Tests
         [Fact]
         public void BubblesAroundPairsOfAKindFillTheBarAndABubbleAroundOneCatchesNothing()
         {
-            Game.Load("CatchButterflies");
+            // Twenty-four to catch: twelve pairs fill the bar in float steps that add up to just
+            // under 1.
+            Host.NewScene();
+            Play.Scenes.CatchButterfliesScene.Build();
+            Game.Find("game").GetComponent<CatchButterflies>().fliesNeededToWin = 24;
+            Host.Step();
             for (float t = 0; !Game.Ended(1); t += 1 / 60f)
             {
                 Assert.True(t < 300, "no win after 300 s");
@@ -32,7 +37,7 @@ namespace Games.Tests
                 // Each butterfly caught is replaced by a new one.
                 Assert.True(Game.Ended(1) || Flies().Count == 4);
             }
-            Assert.InRange(Game.Count("sound: good"), 2, 3);
+            Assert.InRange(Game.Count("sound: good"), 8, 12);
 
             // A small bubble on a butterfly far from the others catches nothing.
             Game.Load("CatchButterflies");
