@@ -224,6 +224,8 @@ public class FootballGame : MainGameScript
             // A wrong pair costs one life; at zero or fewer the game ends as a loss.
             if (lifeHUD.decreaseLifes() <= 0)
             {
+                currentTimer.Kill();
+                canClick = false;
                 Debug.Log("END GAME BAD!");
                 die(0);
             } 
@@ -288,6 +290,7 @@ public class FootballGame : MainGameScript
         // up.
         if (lifeHUD.decreaseLifes() <= 0)
         {
+            canClick = false;
             Debug.Log("END GAME BAD!");
             die(0);
             return;
@@ -353,9 +356,10 @@ public class FootballGame : MainGameScript
             canClick = true;
             
             increaseScoreEnemy();
-            // The timer restarts after every enemy goal, so the opponents keep scoring until the
-            // player makes a match.
-            startTimer();     
+            // The timer restarts after every enemy goal that leaves a life, so the opponents keep
+            // scoring until the player makes a match.
+            if (!gameIsDead)
+                startTimer();     
         
         });
     }
