@@ -134,7 +134,7 @@ public class FruitFace : MainGameScript
     {
         if (type != MouseEventType.MOUSE_CLICK || !canClick) return;
         MoveBackItem();
-        // Assumes items 0 to 7 are the whole fruits and every later item is a cut half; this
+        // Assumes items 0 to 7 are the cut halves and every later item is a whole fruit; this
         // restores the uncut state, so items must have more than 8 entries.
         for (var i = 0; i <= 7; i++)
             if (items[i].activeSelf)
@@ -241,6 +241,7 @@ public class FruitFace : MainGameScript
             var nLifes = lifeHud.decreaseLifes();
             if (nLifes <= 0)
             {
+                canClick = false;
                 Debug.Log("END GAME BAD!");
                 die(0);
             }
