@@ -58,8 +58,9 @@ public class HokeyGame : MainGameScript
 
     void puckEnteredGate(ColliderEventSystem eventTarget, Collider2D other)
     {
-        // Goals that happen while the enemy moves the puck are not counted for the player.
-        if (other.transform.parent.gameObject == enemyGate && !enemyIsShooting)
+        // Goals that happen while the enemy moves the puck are not counted for the player, nor
+        // is the same goal twice while the next level loads.
+        if (other.transform.parent.gameObject == enemyGate && !enemyIsShooting && shotState != -1)
         {
             canClick = false;
             // -1 keeps FixedUpdate from starting a new shot before the next level loads.
