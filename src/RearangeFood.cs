@@ -220,6 +220,7 @@ public class RearangeFood : MainGameScript
     void CheckLevelMatchFood()
     {
         //disable sprite arrow
+        levelSelected.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground1";
         levelSelected.transform.GetChild(0).gameObject.SetActive(false);
         foodSelected.transform.GetChild(0).gameObject.SetActive(false);
 
@@ -279,6 +280,7 @@ public class RearangeFood : MainGameScript
             // Any wrong match costs a life; selections are cleared only if the game goes on.
             if(life <= 0)
             {
+                canClick = false;
                 Debug.Log("END GAME BAD!");
                 die(0);
                 return;
