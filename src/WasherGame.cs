@@ -66,7 +66,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
             ClipsFX[i] = sManager.addSound(Clips[i], "SFX");
         }
 
-        // Items 0 to 9 are never repeated, so ToAsk must stay at or below 10 or DoStart spins
+        // An item washed is never asked again, so ToAsk must stay at or below 10 or DoStart spins
         // forever.
         leftObRandom = new Randomizer(0, 9);
         BasketRandom = new Randomizer(0, Baskets.Length - 1);
@@ -189,6 +189,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
                     sManager.Play(BadFXClip);
                     if (lifeHUD.decreaseLifes() <= 0)
                     { 
+                        canClick = false;
                         Debug.Log("END GAME BAD!");
                         die(0);
                     }
@@ -197,11 +198,12 @@ public class WasherGame : EduUtils.Interface.MainGameScript
                         badClicksIndex += 1;
                         // A wrong button is disabled so it cannot cost a second life. After two
                         // misses the baskets leave and a new item is drawn without counting
-                        // towards Asked.
+                        // towards Asked; the missed item may be asked again later.
                         Buttons[i].GetComponent<CircleCollider2D>().enabled = false;
                         Debug.Log("Bad!");
                         if (badClicksIndex >= 2)
                         {
+                            UsedLeftObjectsIndex.Remove(leftObIndex);
                             StartCoroutine(BasketsUndisplay());
                         }
                     }

@@ -8,8 +8,15 @@ namespace Games.Tests
         [Fact]
         public void TheButtonOfTheBasketThatSaysYesWashesTheItemToTheWinAndWrongButtonsCostTheLives()
         {
+            // All ten items to wash, after the first is missed twice: it comes back later.
             Game.Load("WasherGame");
-            for (int washed = 0; washed < 3; washed++)
+            Game.Find("game").GetComponent<WasherGame>().ToAsk = 10;
+            Game.Wait(1.5f);
+            int first = Good();
+            Game.Click("button_" + (first + 1) % 3);
+            Game.Click("button_" + (first + 2) % 3);
+            Game.Wait(2);
+            for (int washed = 0; washed < 10; washed++)
             {
                 Game.Wait(1.5f);
                 Assert.False(Game.Ended(1));
@@ -17,8 +24,8 @@ namespace Games.Tests
                 Game.Wait(6);
             }
             Assert.True(Game.Ended(1));
-            Assert.Equal(3, Game.Count("Good!"));
-            Assert.Equal(0, Game.Count("sound: bad"));
+            Assert.Equal(10, Game.Count("Good!"));
+            Assert.Equal(2, Game.Count("sound: bad"));
 
             // A wrong button costs a life and goes off; after two the baskets leave and a new item comes.
             Game.Load("WasherGame");
