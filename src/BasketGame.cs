@@ -345,7 +345,7 @@ public class BasketGame : MainGameScript
                 if (lifeHUD.decreaseLifes() <= 0)
                 {
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(MainGameScript.END_STATE_BAD);
                 }
                 else
                 {
@@ -363,7 +363,7 @@ public class BasketGame : MainGameScript
     void DoEndGame()
     {
         Debug.Log("END GAME GOOD!");
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
         canClick = false;
     }
 

@@ -80,7 +80,7 @@ public class BooringBathroom : MainGameScript
                     if(life <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(MainGameScript.END_STATE_BAD);
                         return;
                     }
                 }
@@ -107,7 +107,7 @@ public class BooringBathroom : MainGameScript
         if(goodClickCount == neededClicks)
         {
             Debug.Log("end game good!");
-            die(1);
+            die(MainGameScript.END_STATE_GOOD);
         }
     }
 }

@@ -205,7 +205,7 @@ public class CatchButterflies : MainGameScript
                         fly.transform.DOKill(false);
                     }
 
-                    die(1);
+                    die(MainGameScript.END_STATE_GOOD);
                     return;
                 }
 

@@ -258,7 +258,7 @@ public class DiminutiveIdentifying : MainGameScript
                     if (lifeHUD.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(MainGameScript.END_STATE_BAD);
                     }
                 }
             }
@@ -268,7 +268,7 @@ public class DiminutiveIdentifying : MainGameScript
     void DoEndGame()
     {
        Debug.Log("END GAME GOOD!");
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
     }
     void PigeonholesHasClicked(GameObject target, MouseEventType type)
     {

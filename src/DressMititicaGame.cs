@@ -306,7 +306,7 @@ public class DressMititicaGame : MainGameScript
             if (lifeHud.decreaseLifes() <= 0)
             {
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(MainGameScript.END_STATE_BAD);
                 return;
             }
 
@@ -327,6 +327,6 @@ public class DressMititicaGame : MainGameScript
     private void DoEndGame()
     {
         Debug.Log("END GAME GOOD!");
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
     }
 }

@@ -227,7 +227,7 @@ public class FootballGame : MainGameScript
                 currentTimer.Kill();
                 canClick = false;
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(MainGameScript.END_STATE_BAD);
             } 
         }
         
@@ -251,7 +251,7 @@ public class FootballGame : MainGameScript
                 currentTimer.Kill();
                 canClick = false;
                 Debug.Log("end game good");
-                die(1);
+                die(MainGameScript.END_STATE_GOOD);
             }
 
             return;
@@ -292,7 +292,7 @@ public class FootballGame : MainGameScript
         {
             canClick = false;
             Debug.Log("END GAME BAD!");
-            die(0);
+            die(MainGameScript.END_STATE_BAD);
             return;
         }
         

@@ -243,7 +243,7 @@ public class FruitFace : MainGameScript
             {
                 canClick = false;
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(MainGameScript.END_STATE_BAD);
             }
             else
             {
@@ -255,7 +255,7 @@ public class FruitFace : MainGameScript
 
     private void GoodEffectDone(ParticleSystemEvent target)
     {
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
     }
 
 

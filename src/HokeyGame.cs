@@ -87,7 +87,7 @@ public class HokeyGame : MainGameScript
         if (levelIndex >= levels.Length)
         {
             Debug.Log("end game good!");
-            die(1);
+            die(MainGameScript.END_STATE_GOOD);
             return;
         }
 
@@ -241,7 +241,7 @@ public class HokeyGame : MainGameScript
         if (lifeHud.decreaseLifes() <= 0)
         {
             Debug.Log("END GAME BAD!");
-            die(0);
+            die(MainGameScript.END_STATE_BAD);
             yield break;
         }
 

@@ -85,7 +85,7 @@ public class MemoryGameLevelManager : MainGameScript
         if (completedLevels == levelsToSolve)
         {
             Debug.Log("end game good!");
-            die(1);
+            die(MainGameScript.END_STATE_GOOD);
         }
         else
         {

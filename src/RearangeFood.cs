@@ -282,7 +282,7 @@ public class RearangeFood : MainGameScript
             {
                 canClick = false;
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(MainGameScript.END_STATE_BAD);
                 return;
             }
             levelSelected = null;
@@ -309,6 +309,6 @@ public class RearangeFood : MainGameScript
     void GoodEffectDone(ParticleSystemEvent target)
     {
         Debug.Log("END GAME GOOD");
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
     }
 }

@@ -152,7 +152,7 @@ public class ShowerGame : EduUtils.Interface.MainGameScript
             {
                 CancelInvoke("makeOneScratch");
                 Debug.Log("end game good!");
-                die(1);
+                die(END_STATE_GOOD);
             }
     }
     private void doCharClick(ShowerCharacter target, MouseEventType type)
@@ -181,7 +181,7 @@ public class ShowerGame : EduUtils.Interface.MainGameScript
                             if (lifeHud.decreaseLifes() <= 0)
                             {
                                 Debug.Log("END GAME BAD!");
-                                die(0);
+                                die(END_STATE_BAD);
                             }
                         }
                     }

@@ -239,7 +239,7 @@ public class TucanFruitRecognition : EduUtils.Interface.MainGameScript
             if (lifeHud.decreaseLifes() <= 0)
             {
                 Debug.Log("END GAME BAD!");
-                die(0);
+                die(END_STATE_BAD);
             }
             else
             {
@@ -256,6 +256,6 @@ public class TucanFruitRecognition : EduUtils.Interface.MainGameScript
     private void DoEndGame()
     {
         Debug.Log("END GAME GOOD!");
-        die(1);
+        die(END_STATE_GOOD);
     }
 }

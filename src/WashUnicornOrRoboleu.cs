@@ -245,8 +245,7 @@ public class WashUnicornOrRoboleu : MainGameScript
     void GoodEffectDone(ParticleSystemEvent target)
     {
         Debug.Log("END GAME GOOD");
-        // die(1) is also called at the good ending in DiminutiveIdentifying.
-        die(1);
+        die(MainGameScript.END_STATE_GOOD);
     }
 
     /// <summary>

@@ -191,7 +191,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
                     { 
                         canClick = false;
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(END_STATE_BAD);
                     }
                     else
                     {
@@ -241,7 +241,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
         {
             canClick = false;
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(END_STATE_GOOD);
         }
         else
             Invoke("DoStart", 0.5f);
