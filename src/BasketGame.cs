@@ -179,7 +179,7 @@ public class BasketGame : MainGameScript
             }
 
 
-            SpriteRenderer[] renderers = BottomImageSequence[i].transform.parent.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
+            SpriteRenderer[] renderers = BottomImageSequence[i].transform.parent.GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer s in renderers)
             {
                 s.sortingLayerName = "Foreground2";
@@ -311,7 +311,7 @@ public class BasketGame : MainGameScript
                 }
                 // Moving a thrown-away ball back to Foreground1 changes how it is drawn against
                 // CosFront during the miss.
-                SpriteRenderer[] renderers = BottomImageSequence[index].transform.parent.GetComponentsInChildren<SpriteRenderer>() as SpriteRenderer[];
+                SpriteRenderer[] renderers = BottomImageSequence[index].transform.parent.GetComponentsInChildren<SpriteRenderer>();
                 foreach (SpriteRenderer s in renderers)
                 {
                     s.sortingLayerName = "Foreground1";
@@ -375,7 +375,7 @@ public class BasketGame : MainGameScript
             // The clicked ball's current picture selects its own name sound from
             // BottomImageClipsFX.
             int index = System.Array.IndexOf(BottomImageSequence, target);
-            int currIndex = (int)BottomImageSequence[index].CurrentChildIndex;
+            int currIndex = BottomImageSequence[index].CurrentChildIndex;
             if (!sManager.IsPlaying(BottomImageClipsFX[currIndex]))
             {
                 sManager.Play(BottomImageClipsFX[currIndex]);

@@ -200,10 +200,10 @@ public class DressMititicaGame : MainGameScript
     /// </summary>
     private void ColorTransform(int targetIndex)
     {
-        ColorsSequence[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade((float)0.8, (float)0.2);
+        ColorsSequence[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(0.8f, 0.2f);
 
         if (targetIndex != lastTargetIndex)
-            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade((float)1.0, (float)0.2);
+            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1.0f, 0.2f);
 
         lastTargetIndex = targetIndex;
     }
@@ -248,7 +248,7 @@ public class DressMititicaGame : MainGameScript
     private void DoCheck()
     {
         uint LetterIndex = Clothes[targetIndex].CurrentChild.transform.GetChild(0).GetComponent<ObjectSequence>().CurrentChildIndex;
-        int ColorIndex = (int)ColorsSequence[colorIndex].CurrentChildIndex;
+        int ColorIndex = ColorsSequence[colorIndex].CurrentChildIndex;
 
         // Children after 0 are the painted variants, so colour 2 shows child 3 (see line 239).
         if (LetterIndex == ColorIndex)
@@ -262,7 +262,7 @@ public class DressMititicaGame : MainGameScript
             // Stops a solved garment being picked again. This is why lastIndex needs no reset
             // here.
             Clothes[targetIndex].GetComponent<PolygonCollider2D>().enabled = false;
-            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade((float)1.0, (float)0.2);
+            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1.0f, 0.2f);
 
             Destroy(lastClothe.gameObject);
             Clothes[targetIndex].setCurrentChildIndex(ColorIndex + 1);
@@ -311,7 +311,7 @@ public class DressMititicaGame : MainGameScript
             }
 
             Debug.Log("Bad!");
-            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade((float)1.0, (float)0.2);
+            ColorsSequence[lastTargetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1.0f, 0.2f);
 
             Destroy(lastClothe.gameObject);
 

@@ -122,7 +122,7 @@ public class FootballGame : MainGameScript
         
         // Each relisten button is paired by array position with a player, so relistenBtns must be
         // in the same order as playerLeft followed by playerRight.
-        StartCoroutine(SaySound((int)allPlayer[index].icon.CurrentChildIndex));
+        StartCoroutine(SaySound(allPlayer[index].icon.CurrentChildIndex));
     }
 
     IEnumerator SaySound(int soundIndex)

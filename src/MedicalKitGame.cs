@@ -149,7 +149,7 @@ public class MedicalKitGame : MainGameScript
                 target.GetComponent<SpriteRenderer>().sortingOrder = 2;
                 // The good item's own index picks the matching voice line, so VoicesFX must follow
                 // the good-item order.
-                var couterClipIndex = (int) target.transform.parent.GetComponent<ObjectSequence>().CurrentChildIndex;
+                var couterClipIndex = target.transform.parent.GetComponent<ObjectSequence>().CurrentChildIndex;
                 sManager.Play(VoicesFXClips[couterClipIndex]);
                 // The next round or ending waits for this voice clip to finish.
                 delay = VoicesFXClips[couterClipIndex].Clip.length;

@@ -115,7 +115,7 @@ public class PuzzleBuilderGame : MainGameScript
             var targetIndex = System.Array.IndexOf(PuzzleObjects, target);
             var targetSequenceIndex = PuzzleChildFigures[targetIndex].CurrentChildIndex;
             var currentFigureIndex =
-                (int) FiguresSequence.CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex;
+                FiguresSequence.CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex;
             var currentFigureRotation = FiguresSequence.CurrentChild.transform.eulerAngles.z;
 
             // Only the right piece with the figure exactly upright counts.

@@ -100,7 +100,7 @@ public class SmartFruitGame : MainGameScript
         }
 
         // The int overload of Random.Range excludes the upper bound, so this is 2 or 3.
-        maxGoodFruits = (int) UnityEngine.Random.Range(2, 4);
+        maxGoodFruits = UnityEngine.Random.Range(2, 4);
 
         // Each pass picks a position not yet in UsedIndex, so good fruits never share a slot; this
         // loop needs at least maxGoodFruits fruits to end.
