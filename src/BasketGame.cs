@@ -301,7 +301,7 @@ public class BasketGame : MainGameScript
                         // The int overload of Random.Range excludes its upper bound, so this gives
                         // 0 or 1 and the middle ball misses to the left or right with equal odds.
                         float rand = Random.Range(0, 2);
-                        xBadAngle = (rand == 0) ? xBadAngle = -7 : xBadAngle = 7;
+                        xBadAngle = (rand == 0) ? -7 : 7;
                         break;
                     case 2:
                         xBadAngle = -9;

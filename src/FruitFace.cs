@@ -317,8 +317,7 @@ public class FruitFace : MainGameScript
                 target.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground2";
                 itemsClickBack[indexItem].SetActive(true);
 
-                var indexItem2 = Array.IndexOf(items, deselectedItem);
-                deselectedItem.transform.DOMove(itemsInitialPositions[indexItem2], .2f)
+                deselectedItem.transform.DOMove(itemsInitialPositions[deselectedIndex], .2f)
                     .SetEase(Ease.Linear).OnComplete(() =>
                     {
                         deselectedItem.GetComponent<MouseEventSystem>().MouseEvent += ItemClicked;

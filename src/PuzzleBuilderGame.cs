@@ -85,8 +85,7 @@ public class PuzzleBuilderGame : MainGameScript
 
     private void DoFigureRotation(GameObject target, MouseEventType type)
     {
-        // Single & evaluates both sides, which here gives the same result as &&.
-        if (type == MouseEventType.CLICK & canClick)
+        if (type == MouseEventType.CLICK && canClick)
         {
             canClick = false;
             sManager.Play(clickFXClip);
@@ -125,15 +124,14 @@ public class PuzzleBuilderGame : MainGameScript
                 canClick = false;
                 ClickedFigures.Add(targetIndex);
                 var MovingFigure = FiguresSequence.CurrentChild.GetComponent<ObjectSequence>();
-                var leftChild = FiguresSequence.CurrentChild.GetComponent<ObjectSequence>();
-                leftChild.CurrentChild.transform.DOScale(1, 0.5f);
+                MovingFigure.CurrentChild.transform.DOScale(1, 0.5f);
                 PuzzleObjects[targetIndex].GetComponent<PolygonCollider2D>().enabled = false;
                 MovingFigure.CurrentChild.transform.DOMove(
                     PuzzleChildFigures[targetIndex].CurrentChild.transform.position,
                     0.5f).OnComplete(delegate
                 {
                     sManager.Play(GoodFXClip);
-                    leftChild.CurrentChild.transform.DOScale(0, 0);
+                    MovingFigure.CurrentChild.transform.DOScale(0, 0);
                     PuzzleChildFigures[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1, 0);
                     // Every piece placed ends the game; otherwise the next figure is drawn.
                     if (ClickedFigures.Count >= PuzzleChildFigures.Length)

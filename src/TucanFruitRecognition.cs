@@ -144,13 +144,11 @@ public class TucanFruitRecognition : EduUtils.Interface.MainGameScript
                 SetBadLetter(0);
                 break;
         }
-        int i2 = 0;
         for(int i=0;i<Pills.Length;i++)
         {
             // The pill's visual variant is chosen at random and is unrelated to which pill is
             // correct.
-            i2 = pillRandom.getRandom();
-            Pills[i].setCurrentChildIndex(i2);
+            Pills[i].setCurrentChildIndex(pillRandom.getRandom());
             Buttons[i].transform.parent.transform.DOScale(1.0f, 0.0f);
         }
         TucanHead.setCurrentChildIndex(0);
