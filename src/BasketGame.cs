@@ -55,8 +55,8 @@ public class BasketGame : MainGameScript
     [ReadOnly]
     public int Asked;
     public int ToAsk;
-    float xAngle;
-    float xBadAngle;
+    float xLanding;
+    float xBadLanding;
 
     struct AllIndex
     {
@@ -234,13 +234,13 @@ public class BasketGame : MainGameScript
                 switch (index)
                 {
                     case 0:
-                        xAngle = 2.1f;
+                        xLanding = 2.1f;
                         break;
                     case 1:
-                        xAngle = 0f;
+                        xLanding = 0f;
                         break;
                     case 2:
-                        xAngle = -2.1f;
+                        xLanding = -2.1f;
                         break;
 
                     default:
@@ -265,7 +265,7 @@ public class BasketGame : MainGameScript
                 // The jump starts after moveDuration, so the other balls have already dropped
                 // away.
                 BottomImageSequence[index].transform.parent.transform.DOScale(0.6f, this.moveDuration).SetDelay(moveDuration);
-                BottomImageSequence[index].transform.parent.transform.DOJump(new Vector3(xAngle, -7.71f, 0f), jumpPower, 0, jumpDuration).SetDelay(moveDuration).OnComplete(() =>
+                BottomImageSequence[index].transform.parent.transform.DOJump(new Vector3(xLanding, -7.71f, 0f), jumpPower, 0, jumpDuration).SetDelay(moveDuration).OnComplete(() =>
                 {
 
                     for (int i = 0; i < BottomImageSequence.Length; i++)
@@ -295,16 +295,16 @@ public class BasketGame : MainGameScript
                 switch (index)
                 {
                     case 0:
-                        xBadAngle = 9;
+                        xBadLanding = 9;
                         break;
                     case 1:
                         // The int overload of Random.Range excludes its upper bound, so this gives
                         // 0 or 1 and the middle ball misses to the left or right with equal odds.
                         float rand = Random.Range(0, 2);
-                        xBadAngle = (rand == 0) ? -7 : 7;
+                        xBadLanding = (rand == 0) ? -7 : 7;
                         break;
                     case 2:
-                        xBadAngle = -9;
+                        xBadLanding = -9;
                         break;
                     default:
                         return;
@@ -319,7 +319,7 @@ public class BasketGame : MainGameScript
 
                 CheckButtons[index].gameObject.SetActive(false);
                 BottomImageSequence[index].transform.parent.transform.DOScale(0.6f, this.moveDuration).SetDelay(0.3f);
-                BottomImageSequence[index].transform.parent.transform.DOJump(new Vector3(xBadAngle, -7.71f, 0f), (jumpPower / 2) + 1, 0, jumpDuration).SetDelay(0.3f).OnComplete(() =>
+                BottomImageSequence[index].transform.parent.transform.DOJump(new Vector3(xBadLanding, -7.71f, 0f), (jumpPower / 2) + 1, 0, jumpDuration).SetDelay(0.3f).OnComplete(() =>
                 {
                     CosFront.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground1";
                     // After two misses only the correct ball is left, so the round moves on

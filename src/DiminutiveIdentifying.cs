@@ -32,7 +32,7 @@ public class DiminutiveIdentifying : MainGameScript
     int btnIndex;
     int TargetIndex;
     int goodSoundIndex;
-    Randomizer GoodPingeonRandoml;
+    Randomizer GoodPigeonholeRandom;
     int goodIndex;
     public bool canClick;
     public bool pingeonOpened;
@@ -45,7 +45,7 @@ public class DiminutiveIdentifying : MainGameScript
         public int index;
     }
     List<Index> UsedImages = new List<Index>();
-    List<int> ExpectedButtons = new List<int>();
+    List<int> ExcludedButtons = new List<int>();
     int lastIndex=-1;
 
     [ReadOnly]
@@ -74,7 +74,7 @@ public class DiminutiveIdentifying : MainGameScript
         // Image indices run 0 to 6, matching the seven cases below.
         ImageRandom = new Randomizer(0, 6,true);
         // Picks which of the three drawers or buttons (0 to 2) holds the correct answer.
-        GoodPingeonRandoml = new Randomizer(0, 2, true);
+        GoodPigeonholeRandom = new Randomizer(0, 2, true);
         foreach (GameObject t in Buttons)
         {
             t.GetOrAddComponent<MouseEventSystem>().MouseEvent += ButtonHasClicked;
@@ -157,7 +157,7 @@ public class DiminutiveIdentifying : MainGameScript
                 }
                 break;
         }
-        goodIndex = GoodPingeonRandoml.getRandom(false);
+        goodIndex = GoodPigeonholeRandom.getRandom(false);
         // secondTarget is the lower of the two wrong slots, so the third clip goes to the
         // remaining one.
         switch(goodIndex)
@@ -203,7 +203,7 @@ public class DiminutiveIdentifying : MainGameScript
 
         // Resets drawer tracking and the excluded buttons for the new question.
         lastIndex = -1;
-        ExpectedButtons.Clear();
+        ExcludedButtons.Clear();
     }
     void ButtonHasClicked(GameObject target, MouseEventType type)
     {
@@ -249,10 +249,10 @@ public class DiminutiveIdentifying : MainGameScript
                 else
                 {
                     // A wrong button disables both itself and its drawer for the rest of this
-                    // question; ExpectedButtons keeps them disabled when another drawer is opened.
+                    // question; ExcludedButtons keeps them disabled when another drawer is opened.
                     Buttons[btnIndex].GetComponent<CircleCollider2D>().enabled = false;
                     Pigeonholes[btnIndex].GetComponent<BoxCollider2D>().enabled = false;
-                    ExpectedButtons.Add(btnIndex);
+                    ExcludedButtons.Add(btnIndex);
                     Debug.Log("Bad!");
                     sManager.Play(BadFXClip);
                     if (lifeHUD.decreaseLifes() <= 0)
@@ -278,7 +278,7 @@ public class DiminutiveIdentifying : MainGameScript
             {
                 TargetIndex = Array.IndexOf(Pigeonholes, target);
                 sManager.Play(ClickFXClip);
-                PigeonholesTrasnform();
+                PigeonholesTransform();
                 // canClick is cleared after the open tween has started; its OnComplete sets it
                 // back to true.
                 canClick = false;
@@ -307,7 +307,7 @@ public class DiminutiveIdentifying : MainGameScript
     /// Opens the clicked drawer by offset (xIndex, yIndex) and closes the one opened before it by
     /// the reverse offset, so only one drawer is open at a time.
     /// </summary>
-    void PigeonholesTrasnform()
+    void PigeonholesTransform()
     {
         mPosition = new Vector3(Pigeonholes[TargetIndex].transform.position.x - xIndex, Pigeonholes[TargetIndex].transform.position.y - yIndex, 0);
         Pigeonholes[TargetIndex].transform.DOMove(mPosition, 0.5f).OnComplete(() =>
@@ -331,7 +331,7 @@ public class DiminutiveIdentifying : MainGameScript
             // Re-enables every other drawer except those ruled out by wrong answers.
             for (int i = 0; i < Pigeonholes.Length; i++)
             {
-                if (!ExpectedButtons.Contains(i) && i != TargetIndex)
+                if (!ExcludedButtons.Contains(i) && i != TargetIndex)
                 {
                     Pigeonholes[i].GetComponent<BoxCollider2D>().enabled = true;
                 }

@@ -47,7 +47,7 @@ public class DressMititicaGame : MainGameScript
     private int colorIndex;
     private int lastTargetIndex;
     private ObjectSequence lastClothe;
-    private bool first;
+    private bool outlineShown;
     private ObjectSequence clothe;
     private int firstSetIndex = 0;
 
@@ -235,14 +235,14 @@ public class DressMititicaGame : MainGameScript
             clothe.setCurrentChildIndex(targetIndex);
         }
 
-        // first is true only while an outline from an earlier pick still exists.
-        if (first && targetIndex != lastIndex)
+        // outlineShown is true only while an outline from an earlier pick still exists.
+        if (outlineShown && targetIndex != lastIndex)
             Destroy(lastClothe.gameObject);
 
         lastClothe = clothe;
         lastIndex = targetIndex;
 
-        first = true;
+        outlineShown = true;
     }
 
     private void DoCheck()
@@ -250,7 +250,7 @@ public class DressMititicaGame : MainGameScript
         uint LetterIndex = Clothes[targetIndex].CurrentChild.transform.GetChild(0).GetComponent<ObjectSequence>().CurrentChildIndex;
         int ColorIndex = ColorsSequence[colorIndex].CurrentChildIndex;
 
-        // Children after 0 are the painted variants, so colour 2 shows child 3 (see line 239).
+        // Children after 0 are the painted variants, so colour 2 shows child 3 (see setCurrentChildIndex below).
         if (LetterIndex == ColorIndex)
         {
             sManager.Play(GoodFXClip);
@@ -267,7 +267,7 @@ public class DressMititicaGame : MainGameScript
             Destroy(lastClothe.gameObject);
             Clothes[targetIndex].setCurrentChildIndex(ColorIndex + 1);
 
-            first = false;
+            outlineShown = false;
 
             if (lastSolved)
             {
@@ -318,7 +318,7 @@ public class DressMititicaGame : MainGameScript
             // The outline was destroyed, so forget the index. Otherwise a re-click on the same
             // garment would draw no outline.
             lastIndex = -1;
-            first = false;
+            outlineShown = false;
             ColorSelected = false;
             ClotheSelected = false;
         }

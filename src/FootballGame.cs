@@ -342,15 +342,14 @@ public class FootballGame : MainGameScript
         Transform targetRight = enemyRight[pRight.getRandom(false)].transform;
         Transform targetLeft = enemyLeft[pLeft.getRandom(false)].transform;
         
-        // The ball goes to the right enemy, then the left one, then the player goal; the variable
-        // names do not match this order.
-        float moveTimeToEnemyLeft = tCalc.calcTime(ball.transform.position, targetRight.position);
-        float moveTimeToEnemyRight = tCalc.calcTime(targetRight.position, targetLeft.position);
+        // The ball goes to the right enemy, then the left one, then the player goal.
+        float moveTimeToEnemyRight = tCalc.calcTime(ball.transform.position, targetRight.position);
+        float moveTimeToEnemyLeft = tCalc.calcTime(targetRight.position, targetLeft.position);
         float moveTimeToPlayer = tCalc.calcTime(targetLeft.position, ballTargetAtPlayer.position);
             
-        ball.transform.DOMove(targetRight.position, moveTimeToEnemyLeft).SetEase(Ease.Linear); ;
-        ball.transform.DOMove(targetLeft.position, moveTimeToEnemyRight).SetEase(Ease.Linear).SetDelay(moveTimeToEnemyLeft); 
-        ball.transform.DOMove(ballTargetAtPlayer.position, moveTimeToPlayer).SetEase(Ease.Linear).SetDelay(moveTimeToEnemyLeft + moveTimeToEnemyRight).OnComplete(() =>
+        ball.transform.DOMove(targetRight.position, moveTimeToEnemyRight).SetEase(Ease.Linear);
+        ball.transform.DOMove(targetLeft.position, moveTimeToEnemyLeft).SetEase(Ease.Linear).SetDelay(moveTimeToEnemyRight); 
+        ball.transform.DOMove(ballTargetAtPlayer.position, moveTimeToPlayer).SetEase(Ease.Linear).SetDelay(moveTimeToEnemyRight + moveTimeToEnemyLeft).OnComplete(() =>
         {
             Destroy(ball);
             canClick = true;

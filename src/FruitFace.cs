@@ -146,8 +146,8 @@ public class FruitFace : MainGameScript
 
     private void AddMouseClickEventToFaceItems()
     {
-        foreach (Transform VARIABLE in faces.CurrentChild.transform)
-            VARIABLE.gameObject.GetComponent<ObjectSequence>().CurrentChild.AddComponent<MouseEventSystem>()
+        foreach (Transform facePart in faces.CurrentChild.transform)
+            facePart.gameObject.GetComponent<ObjectSequence>().CurrentChild.AddComponent<MouseEventSystem>()
                 .MouseEvent += FaceItemClicked;
     }
 

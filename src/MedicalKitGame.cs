@@ -91,7 +91,7 @@ public class MedicalKitGame : MainGameScript
             {
                 ObSequence[i].setCurrentChildIndex(0);
                 Index index;
-                var csr = ObSequence[i].CurrentChild.GetComponent<ObjectSequence>();
+                var itemSequence = ObSequence[i].CurrentChild.GetComponent<ObjectSequence>();
                 // UsedIndexes is never cleared, so good items stay unique across rounds; 14 values
                 // allow at most three full rounds of four.
                 do
@@ -104,13 +104,13 @@ public class MedicalKitGame : MainGameScript
                 } while (UsedIndexes.Contains(index));
 
                 UsedIndexes.Add(index);
-                csr.setCurrentChildIndex(goodObIndex);
-                ObjectArray[i] = csr.CurrentChild.gameObject;
+                itemSequence.setCurrentChildIndex(goodObIndex);
+                ObjectArray[i] = itemSequence.CurrentChild.gameObject;
             }
             else
             {
                 ObSequence[i].setCurrentChildIndex(1);
-                var csr = ObSequence[i].CurrentChild.GetComponent<ObjectSequence>();
+                var itemSequence = ObSequence[i].CurrentChild.GetComponent<ObjectSequence>();
 
                 // BadObIndexes is never cleared either, so its 12 values limit the total bad slots
                 // over all rounds.
@@ -120,8 +120,8 @@ public class MedicalKitGame : MainGameScript
                 } while (BadObIndexes.Contains(badObIndex));
 
                 BadObIndexes.Add(badObIndex);
-                csr.setCurrentChildIndex(badObIndex);
-                ObjectArray[i] = csr.CurrentChild.gameObject;
+                itemSequence.setCurrentChildIndex(badObIndex);
+                ObjectArray[i] = itemSequence.CurrentChild.gameObject;
             }
         }
 
@@ -149,10 +149,10 @@ public class MedicalKitGame : MainGameScript
                 target.GetComponent<SpriteRenderer>().sortingOrder = 2;
                 // The good item's own index picks the matching voice line, so VoicesFX must follow
                 // the good-item order.
-                var couterClipIndex = target.transform.parent.GetComponent<ObjectSequence>().CurrentChildIndex;
-                sManager.Play(VoicesFXClips[couterClipIndex]);
+                var voiceClipIndex = target.transform.parent.GetComponent<ObjectSequence>().CurrentChildIndex;
+                sManager.Play(VoicesFXClips[voiceClipIndex]);
                 // The next round or ending waits for this voice clip to finish.
-                delay = VoicesFXClips[couterClipIndex].Clip.length;
+                delay = VoicesFXClips[voiceClipIndex].Clip.length;
 
                 target.transform.DOScale(1.1f, 0.2f).SetEase(Ease.OutBack).OnComplete(delegate
                 {

@@ -38,7 +38,7 @@ public class SmartFruitGame : MainGameScript
     private ObjectSequence GoodFruitSequence;
 
     private List<int> UsedLetterIndex = new List<int>();
-    private List<int> UsedFurits = new List<int>();
+    private List<int> UsedFruits = new List<int>();
     private List<int> UsedSigns = new List<int>();
     /// <summary>
     /// Counts finished rounds; compared against ToAsk to choose between a new round and the good
@@ -78,7 +78,7 @@ public class SmartFruitGame : MainGameScript
     private void DoStart()
     {
         FruitsFoundIndex = 0;
-        UsedFurits.Clear();
+        UsedFruits.Clear();
         UsedIndex.Clear();
 
         FruitChild = new GameObject[Fruits.Length];
@@ -135,28 +135,28 @@ public class SmartFruitGame : MainGameScript
 
             letterSeq.setCurrentChildIndex(LetterIndex);
             UsedLetterIndex.Add(LetterIndex);
-            UsedFurits.Add(goodPositionIndex);
+            UsedFruits.Add(goodPositionIndex);
         }
 
 
         for (var i = 0; i < Fruits.Length; i++)
         {
-            if (!UsedFurits.Contains(i))
+            if (!UsedFruits.Contains(i))
             {
                 var FruitSequence = Fruits[i].CurrentChild.transform.GetChild(0).transform.GetChild(0)
                     .GetComponent<ObjectSequence>();
                 FruitSequence.setCurrentChildIndex(1);
-                var IndexParity = 0;
+                var SignIndex = 0;
                 // UsedSigns is also never cleared, so the 21 values from Range(0, 21) must cover
                 // every bad fruit over all rounds.
                 do
                 {
-                    IndexParity = UnityEngine.Random.Range(0, 21);
-                } while (UsedSigns.Contains(IndexParity));
+                    SignIndex = UnityEngine.Random.Range(0, 21);
+                } while (UsedSigns.Contains(SignIndex));
 
                 var SignSequence = FruitSequence.CurrentChild.GetComponent<ObjectSequence>();
-                SignSequence.setCurrentChildIndex(IndexParity);
-                UsedSigns.Add(IndexParity);
+                SignSequence.setCurrentChildIndex(SignIndex);
+                UsedSigns.Add(SignIndex);
             }
         }
 

@@ -179,7 +179,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
                     canClick = false;
                     Debug.Log("Good!");
                     sManager.Play(GoodFXClip);
-                    StartCoroutine(StarWashingMachine(target, i));
+                    StartCoroutine(StartWashingMachine(target, i));
                     // Asked is counted now, but the end check waits until DoNext, once the washing
                     // effect has finished.
                     Asked += 1;
@@ -211,7 +211,7 @@ public class WasherGame : EduUtils.Interface.MainGameScript
             }
         }
     }
-    IEnumerator StarWashingMachine(GameObject target,int targetIndex)
+    IEnumerator StartWashingMachine(GameObject target,int targetIndex)
     {
         yield return new WaitForSeconds(0.5f);
         for(int i = 0;i<Baskets.Length;i++)
