@@ -17,9 +17,9 @@ public class GradiDificultySelector : MonoBehaviour
 
     void Start()
     {
-        foreach (GameObject load in Levels)
+        foreach (GameObject level in Levels)
         {
-            load.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doSelectLevel;
+            level.gameObject.AddComponent<MouseEventSystem>().MouseEvent += doSelectLevel;
         }
     }
 

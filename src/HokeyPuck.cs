@@ -31,7 +31,7 @@ public class HokeyPuck : MonoBehaviour
         DOTween.Pause("arrow_tween");
         bar.precentage = 0;
 
-        DOTween.To(new DG.Tweening.Core.DOGetter<float>(getProc), new DG.Tweening.Core.DOSetter<float>(setProc), 100, 2)
+        DOTween.To(getProc, setProc, 100, 2)
             .SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo)
             .SetId("bar_tween");
     }

@@ -121,13 +121,13 @@ public class TucanFruitRecognition : EduUtils.Interface.MainGameScript
         // The right letter is found by comparing the first character of child names, lower-cased.
         // A fruit child named "apple" matches a letter child named "A...". If no child matches,
         // the good pill keeps its previous letter.
-        string s = FruitSequence.CurrentChild.gameObject.name.ToLower()[0].ToString();
+        string fruitLetter = FruitSequence.CurrentChild.gameObject.name.ToLower()[0].ToString();
         // Random.Range with int bounds excludes the maximum, so this is 0 or 1, one of the two
         // pills.
         goodPillIndex = UnityEngine.Random.Range(0, 2);
         for (int j = 0; j < LetterSequence[goodPillIndex].transform.childCount; j++)
         {
-            if (LetterSequence[goodPillIndex].transform.GetChild(j).gameObject.name[0].ToString().ToLower().Equals(s))
+            if (LetterSequence[goodPillIndex].transform.GetChild(j).gameObject.name[0].ToString().ToLower().Equals(fruitLetter))
             {
                 LetterSequence[goodPillIndex].setCurrentChildIndex(j);
                 GoodLetterIndex = j;
